@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EnemyAreaID : MonoBehaviour
+{
+    public int areaID;
+}
