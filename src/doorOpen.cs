@@ -28,8 +28,8 @@ public class doorOpen : MonoBehaviour
 	{
 		anim = GetComponent<Animation>();
 		player = Locator.Get<FPSPlayer> ();
-		CheckEnemies ();
 		lockIndicator.GetComponent<Renderer>().material.color = Color.red;
+		CheckEnemies ();
 	}
 
 	/// <summary>

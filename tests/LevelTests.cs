@@ -206,4 +206,13 @@ public class DoorTests : SceneTest
         Assert.False(playerAudio.isPlaying);
         Assert.True(WalkInOpens());
     }
+
+    [Fact]
+    public void ClearAreaShowsGreenAfterTheFirstFrame()
+    {
+        BuildDoor(enemiesOfItsArea: 0);
+
+        Assert.Equal(Color.green, Indicator);
+        Assert.True(door.unlocked);
+    }
 }
