@@ -62,8 +62,11 @@ public class PermissionFlowController : MonoBehaviour
 
         askCount = PlayerPrefs.GetInt(askCountPref, 0);
 
-        // show soft-ask
-        ShowDialog(softAskDialog);
+        // show soft-ask, or ask at once when there is none
+        if (softAskDialog != null)
+            ShowDialog(softAskDialog);
+        else
+            ActuallyAskForPermissions();
     }
 
     /// <summary>
@@ -144,7 +147,7 @@ public class PermissionFlowController : MonoBehaviour
     /// <param name="dialog">Dialog GameObject to show.</param>
     void ShowDialog(GameObject dialog)
     {
-        // A null dialog is skipped silently, which is why the soft-ask dialog is optional.
+        // A null dialog is skipped silently.
         if (dialog != null)
         {
             if (logInfo)
@@ -318,7 +321,7 @@ public class PermissionFlowController : MonoBehaviour
     /// </summary>
     void CheckToSeeIfUserSuppliedPermissions()
     {
-        if (!loadingNextScene && AreAllPermissionsGranted())
+        if (AreAllPermissionsGranted())
         {
             LoadNextScene();
         }

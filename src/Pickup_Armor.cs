@@ -46,11 +46,11 @@ public class Pickup_Armor : MonoBehaviour
         UIInformationManager.Instance.m_ArmorText.text = "AP: " + armorToAdd;
         managerUI.SetArmor(armorToAdd, armorToAdd);
         // The armor bar and text are updated before this check, so they change even when no player
-        // is set or health is full.
+        // is set or health and armor are full.
         if (!player) return; // Could not find a Player
 
-        // Give the player life, if the player is not full
-        if (player.hitPoints < player.maximumHitPoints) 
+        // Give the player life and armor, if health or armor is not full
+        if (player.hitPoints < player.maximumHitPoints || player.armorPoints < armorToAdd) 
         {
                 player.HealPlayer (healthToAdd);
 

@@ -7,10 +7,11 @@ public class ArmorPickupTests : SceneTest
 {
     Pickup_Armor pickup;
 
-    void CollideWithPickup(bool simpleArmorPiece, float hitPoints = 50)
+    void CollideWithPickup(bool simpleArmorPiece, float hitPoints = 50, float armorPoints = 0)
     {
         BuildLevel();
         player.hitPoints = hitPoints;
+        player.armorPoints = armorPoints;
         pickup = new GameObject("ArmorPickup").AddComponent<Pickup_Armor>();
         pickup.simpleArmorPiece = simpleArmorPiece;
         pickup.healthToAdd = 30;
@@ -63,11 +64,22 @@ public class ArmorPickupTests : SceneTest
     }
 
     [Fact]
-    public void FullHealthPlaysTheFullSoundOnly()
+    public void FullHealthStillTakesTheArmor()
     {
         CollideWithPickup(simpleArmorPiece: false, hitPoints: 100);
 
-        Assert.Equal(0, player.armorPoints);
+        Assert.Equal(100, player.hitPoints);
+        Assert.Equal(40, player.armorPoints);
+        Assert.Equal("Pickup", OneShotClip());
+        Assert.False(pickup);
+    }
+
+    [Fact]
+    public void FullHealthAndArmorPlayTheFullSoundOnly()
+    {
+        CollideWithPickup(simpleArmorPiece: false, hitPoints: 100, armorPoints: 40);
+
+        Assert.Equal(0, player.maximumArmorPoints);
         Assert.False(player.helmetSuit.activeSelf);
         Assert.Equal("Full", OneShotClip());
         Assert.True(pickup);

@@ -124,14 +124,15 @@ public class PermissionFlowTests : SceneTest
     }
 
     [Fact]
-    public void MissingDialogsAreLoggedAndTheFlowRuns()
+    public void MissingDialogsAreLoggedAndTheFlowAsksAtOnce()
     {
+        PermissionGranterUnity.UserAllowsPrompt = true;
         flow = new GameObject("PermissionFlow").AddComponent<PermissionFlowController>();
         flow.requiredPermissions = new[] { "test.UNSET_DIALOGS" };
 
-        Assert.Contains("Error: PERM", Logged(() => Frames(1)));
+        Assert.Contains("Error: PERM", Logged(() => Frames(2)));
 
-        AllowAndAnswer(true);
+        flow.gameObject.SendMessage("OnApplicationFocus", true);
         Frames(2);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
     }
