@@ -26,7 +26,7 @@ public class PermissionFlowController : MonoBehaviour
     public GameObject unableToContinueDialog;
     public GameObject loadingMessageDialog;
 
-    const string mainActivity = "com.unity3d.player.UnityPlayer";
+    const string unityPlayerClass = "com.unity3d.player.UnityPlayer";
 
     bool showingHardAskDialog;
     int askCount;
@@ -271,10 +271,10 @@ public class PermissionFlowController : MonoBehaviour
 
         try
         {
-            using (AndroidJavaClass class_ = new AndroidJavaClass(mainActivity))
-            using (AndroidJavaObject obj_Activity = class_.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (AndroidJavaClass unityPlayer = new AndroidJavaClass(unityPlayerClass))
+            using (AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
             {
-                string packageName = obj_Activity.Call<string>("getPackageName");
+                string packageName = currentActivity.Call<string>("getPackageName");
                 using (AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri"))
                 using (AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("fromParts", "package", packageName, null))
                 using (AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent", "android.settings.APPLICATION_DETAILS_SETTINGS", uriObject))
@@ -282,7 +282,7 @@ public class PermissionFlowController : MonoBehaviour
                     intentObject.Call<AndroidJavaObject>("addCategory", "android.intent.category.DEFAULT");
                     // 0x10000000 is Intent.FLAG_ACTIVITY_NEW_TASK.
                     intentObject.Call<AndroidJavaObject>("setFlags", 0x10000000);
-                    obj_Activity.Call("startActivity", intentObject);
+                    currentActivity.Call("startActivity", intentObject);
                 }
             }
         }
