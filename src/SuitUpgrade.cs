@@ -5,7 +5,7 @@ public class SuitUpgrade : MonoBehaviour {
 
 	private LaunchController launchController;
 	private UIManager UI;
-	private float pausedTime;
+	private float savedTimeScale;
 	private FPSPlayer player;
 	private FPSRigidBodyWalker playerWalker;
 
@@ -37,7 +37,7 @@ public class SuitUpgrade : MonoBehaviour {
 	/// </summary>
 	void OnEnable() {
 		if (Time.timeScale > 0f) {
-			pausedTime = Time.timeScale;
+			savedTimeScale = Time.timeScale;
 			Time.timeScale = 0f;
 		}
 		UI = Locator.Get<UIManager> ();
@@ -174,7 +174,7 @@ public class SuitUpgrade : MonoBehaviour {
 		// Restores the saved scale only if play is still frozen, so a scale set elsewhere
 		// meanwhile is kept.
 		if (Time.timeScale == 0) {
-			Time.timeScale = pausedTime;
+			Time.timeScale = savedTimeScale;
 		}
 		suitUpgradeCanvas.SetActive (false);
 	}
