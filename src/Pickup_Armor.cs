@@ -110,7 +110,7 @@ public class Pickup_Armor : MonoBehaviour
         }
     }
 
-    void OnCollisionEnter(Collision o)
+    void OnCollisionEnter(Collision collision)
     {
         // player is resolved in Start, and collisions are ignored while it is unset.
         if (!player)
@@ -118,7 +118,7 @@ public class Pickup_Armor : MonoBehaviour
         
         //If the OBJECT coming into contact has the tag of Player,
         //then we pick up the item
-        if (o.collider.CompareTag("Player")) 
+        if (collision.collider.CompareTag("Player")) 
         {
             PickUpItem ();
         }

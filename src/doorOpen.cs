@@ -57,9 +57,9 @@ public class doorOpen : MonoBehaviour
 			if (played == false)
 			{
 				// The sound plays through the player's AudioSource and replaces its current clip.
-				AudioSource tempAudio = player.GetComponent<AudioSource> ();
-				tempAudio.clip = successSound;
-				tempAudio.Play ();
+				AudioSource playerAudio = player.GetComponent<AudioSource> ();
+				playerAudio.clip = successSound;
+				playerAudio.Play ();
 				played = true;
 			}
 		}
