@@ -1,5 +1,6 @@
-// The start: does the engine's part for the scripts in src/. It builds each scene as Unity would
-// load it, runs frames of 0.1 s, delivers what the player and the device do, and prints the results.
+// An example run that does the engine's part for the scripts in src/. It builds each scene as
+// Unity would load it, runs frames of 0.1 s, delivers what the player and the device do, and
+// prints the results.
 using System;
 using System.Linq;
 using PartaGames.Android;
